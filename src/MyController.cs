@@ -125,7 +125,7 @@ public class MyController : MonoBehaviour
     {
         if(targetStatus[actionStep].holdStartingPosition)
         {
-            startScale = transform.localPosition;
+            startScale = transform.localScale;
         }
 
         transform.localScale = startScale;
@@ -138,7 +138,7 @@ public class MyController : MonoBehaviour
         // Each step times from zero.
         passedTime = 0f;
 
-        var current = (Vector2)transform.localPosition;
+        var current = (Vector2)transform.localScale;
         if(targetStatus[actionStep].holdStartingPosition)
         {
             target += current;

@@ -1,0 +1,8 @@
+/// <summary>
+/// アプリの種類
+/// </summary>
+public enum AppType
+{
+    mugengacha,
+    Noroi,
+}

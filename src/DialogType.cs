@@ -1,0 +1,8 @@
+/// <summary>
+/// ダイアログのボタン構成
+/// </summary>
+public enum DialogType
+{
+    OK_ONLY,
+    OK_CANCEL,
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// アイテムのレア度
+/// </summary>
+public enum RarityType
+{
+    CRare,
+    BRare,
+    ARare,
+    SRare,
+}
