@@ -62,8 +62,9 @@ namespace UnityEngine
             Time.deltaTime = dt;
             now += dt;
             Time.time = (float)now;
-            foreach (var m in Live()) if (!m.started && m.awoken && m.isActiveAndEnabled) { m.started = true; Call(m, "Start"); }
+            RunStarts();
             foreach (var m in Live()) if (m.started && m.isActiveAndEnabled) Call(m, "Update");
+            foreach (var a in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Animator>()).Where(a => a.enabled).ToList()) a.Advance(dt);
             foreach (var c in coroutines.ToList()) c.Tick();
             coroutines.RemoveAll(c => c.done);
             foreach (var t in timers.Where(t => t.at <= now + 1e-6).OrderBy(t => t.at).ToList())
@@ -79,6 +80,12 @@ namespace UnityEngine
             Purge();
             if (pendingScene != null) { var s = pendingScene; pendingScene = null; LoadScene(s); }
             AfterFrame?.Invoke();
+        }
+
+        /// <summary>Calls Start on each behaviour that has not had it yet; input comes after this, as in Unity.</summary>
+        public static void RunStarts()
+        {
+            foreach (var m in Live()) if (!m.started && m.awoken && m.isActiveAndEnabled) { m.started = true; Call(m, "Start"); }
         }
 
         /// <summary>Runs that much game time at 60 frames a second.</summary>
