@@ -10,7 +10,7 @@ namespace SocialConnector
         public static void Share(string text, string url, string textureUrl)
         {
             string image = File.Exists(textureUrl) ? textureUrl + " (" + new FileInfo(textureUrl).Length + " bytes)" : "none";
-            Host.Print("share: " + text + " " + url.Replace("\n", " ") + " image: " + image);
+            Host.Print("share: " + text + " " + string.Join(" ", url.Split('\n', System.StringSplitOptions.RemoveEmptyEntries)) + " image: " + image);
         }
     }
 }

@@ -27,6 +27,7 @@ public abstract class GameTest : IDisposable
 
     public void Dispose()
     {
+        if (Environment.GetEnvironmentVariable("DUMP") is string dump) File.WriteAllLines(dump, Lines);
         Host.Reset();
         if (Directory.Exists(data)) Directory.Delete(data, true);
     }

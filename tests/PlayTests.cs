@@ -186,4 +186,123 @@ public class PlayTests : GameTest
         Assert.Equal(0f, Find<Image>("ZoomSmoke").color.a);
         Assert.Equal(Vector3.zero, GameObject.Find("ZoomItem").transform.localScale);
     }
+
+    [Fact]
+    public void DialogsQueueAndCallBackOnceAfterHalfASecond()
+    {
+        StartPlay();
+        var results = new System.Collections.Generic.List<bool>();
+        MyDialog.Instance.Show("first", results.Add, DialogType.OK_CANCEL);
+        MyDialog.Instance.Show("second");
+        Assert.Equal("first", Find<TMPro.TextMeshProUGUI>("MessageText").text);
+        Run("tap OkButton");
+        Assert.Empty(results);
+        Run("wait 0.5", "tap OkButton", "tap OkButton");
+        Assert.Equal(new[] { true }, results);
+        Assert.Contains("MessageText: second", Run("wait 1"));
+        Assert.Null(GameObject.Find("CancelButton"));
+        Run("wait 0.5", "tap OkButton", "wait 1");
+        Assert.False(MyDialog.Instance.IsActive());
+    }
+
+    [Fact]
+    public void RulesShowTheirMessages()
+    {
+        // Device 1 has three items: a first draw in fever takes its B item and completes it.
+        StartPlay(("horizontalCurrentPage", 1), ("haveQty_1_0", 9), ("haveQty_1_1", 1), ("totalPlayCount", 40));
+        var lines = Draw("Device1");
+        Assert.Contains("MessageText: この台の全アイテムを手に入れました！！\nタダでガチャを40 回まわせたよ！ってことは。。。1万2000円くらい節約したって事！？", lines);
+        string tenth = "MessageText: おめでとうございます！\nこのアイテムは記念すべき１０個目です！\nコレクションで原画が見られるようになりました！！";
+        for (int i = 0; i < 10 && !Lines.Contains(tenth); i++) { Dismiss(); Draw("Device1"); }
+        Assert.Equal(10, Device(1).GetItem(0).HaveQty);
+        Assert.Contains(tenth, Lines);
+    }
+
+    [Fact]
+    public void SealedItemIsReleasedWhenEveryWatchedItemOutnumbersIt()
+    {
+        StartPlay(("haveQty_0_30", 1), ("haveQty_0_31", 1), ("haveQty_0_32", 1), ("haveQty_0_33", 2), ("haveQty_0_34", 1));
+        Assert.Contains("MessageText: 全てのアイテムが揃いました！封印されしものが解放されます！！！", Draw());
+        var lines = Run("wait 0.5", "tap OkButton", "wait 1.5", "tap Capsule(Clone)", "wait 1", "tap Capsule(Clone)", "wait 4");
+        Assert.Contains("NameText: どうぶつ36", lines);
+        Assert.Equal(1, PlayerPrefs.GetInt("haveQty_0_35"));
+    }
+
+    [Fact]
+    public void EveryEleventhDrawOnPageFiveOpensTheHouseAd()
+    {
+        StartPlay(("horizontalCurrentPage", 5));
+        Build.Set(Find<MyAD>("MyAD"), "count", 9);
+        Draw("Device5");
+        Assert.Equal(Vector3.zero, GameObject.Find("MyAD").transform.localScale);
+        Draw("Device5");
+        Assert.Equal(Vector3.one, GameObject.Find("MyAD").transform.localScale);
+        Assert.Contains("url: https://play.google.com/store/apps/details?id=com.example.app&hl=ja", Run("wait 0.5", "tap AdOkButton", "wait 1"));
+        Assert.Equal(Vector3.zero, GameObject.Find("MyAD").transform.localScale);
+    }
+
+    [Fact]
+    public void TweetButtonSharesAScreenCaptureAfterAReveal()
+    {
+        StartPlay(("totalPlayCount", 44));
+        Run("drag Device0/Handle 0 -100 2", "wait 1.5", "tap Capsule(Clone)", "wait 1", "tap Capsule(Clone)", "wait 4");
+        Assert.Equal(Vector3.one, GameObject.Find("TweetButton").transform.localScale);
+        var lines = Run("tap TweetButton", "wait 0.1");
+        var file = System.IO.Path.Combine(Application.temporaryCachePath, "ScreenCapture.png");
+        Assert.Contains("share: タダでガチャを44 回まわせたよ！ってことは。。。1万3200円くらい節約したって事！？ Android: https://app.example/android iOS: https://app.example/ios image: " + file + " (" + new System.IO.FileInfo(file).Length + " bytes)", lines);
+        var png = System.IO.File.ReadAllBytes(file);
+        Assert.Equal(new byte[] { 137, 80, 78, 71 }, png.Take(4));
+        Assert.Equal(1136, (png[20] << 24) | (png[21] << 16) | (png[22] << 8) | png[23]);
+        Run("tap Capsule(Clone)", "wait 1");
+        Assert.Equal(Vector3.zero, GameObject.Find("TweetButton").transform.localScale);
+    }
+
+    [Fact]
+    public void SettingsSlideInAndRememberTheFanfareAndMusic()
+    {
+        StartPlay();
+        Run("tap SettingButton", "wait 1");
+        Assert.Equal(Vector3.zero, GameObject.Find("SettingMenu").transform.localPosition);
+        Assert.Contains("JaanSeText: OFF", Run("tap JaanSeButton"));
+        Assert.False(GameManager.Instance.UseJaanSe);
+        Assert.Contains("music: bgm_2", Run("tap BgmButton"));
+        Assert.Contains("music stopped", Run("tap BgmButton"));
+        Run("tap CloseSettingButton", "wait 1");
+        Assert.Equal(1136f, GameObject.Find("SettingMenu").transform.localPosition.y);
+        Start("Play");
+        Run("wait 0.1");
+        Assert.False(GameManager.Instance.UseJaanSe);
+        Assert.Equal("OFF", Find<Text>("BgmText").text);
+        Run("drag Device0/Handle 0 -100 2", "tap SettingButton", "wait 1");
+        Assert.Equal(1136f, GameObject.Find("SettingMenu").transform.localPosition.y);
+    }
+
+    [Fact]
+    public void PageScrollChoosesTheDeviceAndIsRememberedAfterAPlay()
+    {
+        StartPlay(("haveQty_2_0", 1), ("haveQty_2_2", 1));
+        Run("drag ScrollView -400 0 0.3", "wait 0.5", "drag ScrollView -400 0 0.3", "wait 0.5");
+        Assert.Equal(2, GameManager.Instance.SelectDeviceIndex);
+        Assert.Equal(-1280f, GameObject.Find("Content").transform.localPosition.x, 1);
+        Run("tap CollectionButton", "wait 1.2");
+        Assert.Equal(6, GameObject.Find("Grid").transform.childCount);
+        Assert.Contains("NameText: おかし3", Run("tap CollectionItem1", "wait 1", "tap RightButton", "wait 1"));
+        Run("tap CloseZoomButton", "tap CloseCollectionButton", "wait 1");
+        var lines = Draw("Device2");
+        Assert.Contains(lines, l => l.StartsWith("Info: ガチャ数 00001回"));
+        Assert.StartsWith("NameText: おかし", lines.First(l => l.StartsWith("NameText")));
+        Start("Play");
+        Run("wait 0.1");
+        Assert.Equal(2, GameManager.Instance.SelectDeviceIndex);
+    }
+
+    [Fact]
+    public void StoreButtonOpensTheStoreAndSceneButtonsGoBetweenScenes()
+    {
+        StartPlay();
+        Assert.Contains("url: https://play.google.com/store/apps/details?id=com.sampledev.uma&hl=ja", Run("tap AppStoreButton"));
+        Assert.Contains("scene: Uma", Run("tap UmaSceneButton", "wait 1.2"));
+        Assert.Contains("scene: Play", Run("wait 1", "tap PlaySceneButton", "wait 1.2"));
+        Assert.NotNull(GameManager.Instance);
+    }
 }

@@ -53,6 +53,14 @@ namespace UnityEngine
             try { build(); }
             finally { building--; }
             foreach (var g in objects.Where(g => g.transform.parent is null).ToList()) Awaken(g);
+            // What Awake destroyed is gone before the scene's first frame.
+            FlushDestroys();
+        }
+
+        static void FlushDestroys()
+        {
+            foreach (var d in destroys.Where(d => d.at <= now + 1e-6).ToList()) { destroys.Remove(d); Kill(d.obj); }
+            Purge();
         }
         internal static void RequestScene(string name) => pendingScene = name;
 
@@ -76,8 +84,7 @@ namespace UnityEngine
             foreach (var m in Live()) if (m.started && m.isActiveAndEnabled) Call(m, "OnGUI");
             foreach (var cam in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Camera>()).Where(c => c.enabled).ToList())
                 foreach (var m in cam.GetComponents<MonoBehaviour>()) if (m.isActiveAndEnabled) Call(m, "OnPostRender");
-            foreach (var d in destroys.Where(d => d.at <= now + 1e-6).ToList()) { destroys.Remove(d); Kill(d.obj); }
-            Purge();
+            FlushDestroys();
             if (pendingScene != null) { var s = pendingScene; pendingScene = null; LoadScene(s); }
             AfterFrame?.Invoke();
         }
