@@ -85,8 +85,67 @@ namespace Example
             var settings = Settings(canvas);
             Button("SettingButton", canvas, settings.Show);
             SceneButton("PlaySceneButton", canvas, "Play");
+            Extras(canvas, umaObject);
         }
 
-        public static void Samples() { }
+        /// <summary>The field's other pieces: a camera that follows the creature, a sprite button, a popping
+        /// marker, a sparkle effect, the weather, a backdrop and an editor guide removed at start.</summary>
+        static void Extras(Transform canvas, GameObject umaObject)
+        {
+            umaObject.tag = "Player";
+            var follow = World("FollowCamera");
+            follow.transform.position = new Vector3(0, 0, -10);
+            follow.Add<Camera>();
+            follow.Add<CameraFollow>().Set("targetTag", "Player").Set("freezePosition_Y", true);
+
+            var spriteButton = World("SpriteButton");
+            spriteButton.transform.position = new Vector3(4, -9, 0);
+            spriteButton.Add<SpriteRenderer>();
+            spriteButton.Add<MyButton>().Set("normalSprite", Art("sprite_button")).Set("pressedSprite", Art("sprite_button_pressed"))
+                .Set("audioClip", new AudioClip { name = "se_button" });
+
+            var pop = World("Pop");
+            pop.transform.position = new Vector3(-4, 5, 0);
+            pop.Add<SpriteRenderer>().sprite = Art("pop");
+            pop.Add<MyController>().Set("startOnAwake", true).Set("startWaitTime", 0.5f).Set("loop", true).Set("targetStatus", new[] {
+                new TargetStatus { targetVector = new Vector3(1.2f, 1.2f, 1), actionVelocity = 0.3f, waitTime = 0.2f },
+                new TargetStatus { targetVector = new Vector3(0, 0, 1), actionVelocity = 0.3f, waitTime = 0.5f } });
+
+            var sparkle = World("Sparkle");
+            sparkle.Add<SpriteRenderer>().sprite = Art("sparkle");
+            sparkle.Add<Animator>().Set("events", new[] { new AnimationEvent { time = 1f, functionName = "DisableAnimation" } });
+            var sparkleAnimation = sparkle.Add<MyAnimation>();
+            Button("SparkleButton", canvas, sparkleAnimation.EnableAnimation);
+
+            var cloud = Ui("RainCloud", canvas, 400, 150);
+            cloud.transform.localPosition = new Vector3(0, 200, 0);
+            cloud.Add<Image>().sprite = Art("rain_cloud");
+            var rain = cloud.Add<RainCloud>();
+            Button("RainButton", canvas, () => rain.Show(3.4f));
+            Button("SunButton", canvas, rain.Hide);
+
+            var flash = Picture("FrashLight", canvas, Art("flash"), 400, 400).gameObject.Add<FrashLight>();
+            Button("FlashButton", canvas, () => flash.IsActive = true);
+
+            var backdrop = World("Backdrop");
+            backdrop.Add<SpriteRenderer>().sprite = Art("backdrop");
+            backdrop.Add<SortingLayer>().Set("layerName", "Background").Set("orderInLayer", -100);
+
+            World("EditorGuide");
+            World("DestroyOnAwake").Add<MyDestroyOnAwake>().Set("objectNames", new[] { "EditorGuide", "" });
+        }
+
+        /// <summary>The three tween samples.</summary>
+        public static void Tweens()
+        {
+            MainCamera();
+            var basics = World("Basics").Add<Basics>();
+            basics.cubeA = World("CubeA").transform;
+            basics.cubeB = World("CubeB").transform;
+            basics.cubeB.position = new Vector3(2, 0, 0);
+            World("Sequences").Add<Sequences>().target = World("Cube").transform;
+            var rect = Ui("TweenRect", Ui("Canvas", null, 640, 1136).transform);
+            rect.Add<TweenTest>();
+        }
     }
 }

@@ -17,7 +17,7 @@ namespace Example
             Host.Scenes["Select"] = Select;
             Host.Scenes["Play"] = Play;
             Host.Scenes["Uma"] = Uma;
-            Host.Scenes["Samples"] = Samples;
+            Host.Scenes["Tweens"] = Tweens;
         }
 
         static void Managers()
@@ -111,7 +111,7 @@ namespace Example
             // Prefabs of the capsule, its info view and its "New!" effect.
             var info = InfoView(Ui("InfoView", prefabs, 500, 300));
             var newEffect = Picture("NewEffect", prefabs, Art("new_effect")).gameObject;
-            newEffect.Add<Animator>();
+            newEffect.Add<Animator>().Set("events", new[] { new AnimationEvent { time = 0f, functionName = "SetLifeTime", floatParameter = 1.5f } });
             newEffect.Add<MyAnimation>();
             newEffect.Add<MyDestroyOnActionEnd>();
             var capsule = Capsule(prefabs, info, newEffect);
