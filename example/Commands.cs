@@ -39,7 +39,7 @@ namespace Example
                 case "tap": Pointer(words, true, true, true); break;
                 case "press": Pointer(words, true, false, false); break;
                 case "release": Pointer(words, false, true, false); break;
-                case "drag": if (Find(words) is GameObject g) Drag(g, F(2), F(3), F(4)); break;
+                case "drag": if (Touchable(words) is GameObject g) Drag(g, F(2), F(3), F(4)); break;
                 case "look": if (Find(words) is GameObject l) Host.Output(Look(l)); break;
                 default: Host.Output("unknown command: " + words[0]); break;
             }
@@ -53,9 +53,18 @@ namespace Example
             return g;
         }
 
-        static void Pointer(string[] words, bool down, bool up, bool click)
+        // A pointer reaches only what has some size on screen: nothing in its chain is scaled to zero.
+        static GameObject Touchable(string[] words)
         {
             var g = Find(words);
+            for (var t = g?.transform; t != null; t = t.parent)
+                if (t.localScale.x == 0 || t.localScale.y == 0) { Host.Output("not visible: " + words[1]); return null; }
+            return g;
+        }
+
+        static void Pointer(string[] words, bool down, bool up, bool click)
+        {
+            var g = Touchable(words);
             if (g == null) return;
             var data = new PointerEventData();
             Host.RunStarts();

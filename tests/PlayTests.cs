@@ -195,9 +195,9 @@ public class PlayTests : GameTest
         MyDialog.Instance.Show("first", results.Add, DialogType.OK_CANCEL);
         MyDialog.Instance.Show("second");
         Assert.Equal("first", Find<TMPro.TextMeshProUGUI>("MessageText").text);
-        Run("tap OkButton");
+        Run("wait 0.3", "tap OkButton");
         Assert.Empty(results);
-        Run("wait 0.5", "tap OkButton", "tap OkButton");
+        Run("wait 0.2", "tap OkButton", "tap OkButton");
         Assert.Equal(new[] { true }, results);
         Assert.Contains("MessageText: second", Run("wait 1"));
         Assert.Null(GameObject.Find("CancelButton"));
