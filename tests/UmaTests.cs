@@ -47,9 +47,14 @@ public class UmaTests : GameTest
     public void EnoughExpEvolvesTheCreatureAndOpensTheBook()
     {
         StartUma(("hasCapsuleQty", 2), ("umaExp", 2));
-        var lines = Run("tap ThrowButton", "wait 30");
-        Assert.Contains("sound: se_fanfare", lines);
-        Assert.Contains("UmaLvText: 2", lines);
+        Run("tap ThrowButton");
+        for (int i = 0; i < 60 && !Lines.Contains("sound: se_fanfare"); i++) Run("wait 0.5");
+        Assert.NotNull(GameObject.Find("LvUP(Clone)"));
+        Assert.Contains("UmaLvText: 2", Run("wait 3"));
+        Assert.Null(GameObject.Find("LvUP(Clone)"));
+        float pulse = 0;
+        for (int frame = 0; frame < 120; frame++, Host.Step(1f / 60f)) pulse = System.Math.Max(pulse, GameObject.Find("NewImage").transform.localScale.x);
+        Assert.Equal(1.05f, pulse, 2);
         Assert.Equal(2, PlayerPrefs.GetInt("umaLv"));
         Assert.Equal("Uma_Lv2_00000", Find<SpriteRenderer>("Uma").sprite.name);
         Assert.Equal("2/4", Find<TMPro.TextMeshProUGUI>("PageText").text);
