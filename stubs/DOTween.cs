@@ -51,12 +51,9 @@ namespace DG.Tweening
         {
             if (t < delay) return;
             if (!started) { started = true; Begin(); }
-            float p = t - delay;
-            bool done = p >= duration * loops && loops >= 0;
-            int loop = done ? loops - 1 : duration > 0 ? (int)(p / duration) : 0;
-            float inLoop = done ? duration : p - loop * duration;
+            float inLoop = Place(t, out bool done, out bool back);
             float n = duration > 0 ? Math.Min(1f, inLoop / duration) : 1f;
-            if (loopType == LoopType.Yoyo && loop % 2 == 1) n = 1 - n;
+            if (back) n = 1 - n;
             Apply(n);
             onUpdate?.Invoke();
             if (done && !completed)
@@ -66,6 +63,17 @@ namespace DG.Tweening
                 if (owner == null) killed = true;
             }
             else if (!done) completed = false;
+        }
+
+        /// <summary>Where time t (delay included) falls: the time into the current loop, whether the last
+        /// loop has ended, and whether this loop plays backward (a yoyo's odd loops).</summary>
+        internal float Place(float t, out bool done, out bool back)
+        {
+            float p = t - delay;
+            done = loops >= 0 && p >= duration * loops;
+            int loop = done ? loops - 1 : duration > 0 ? (int)(p / duration) : 0;
+            back = loopType == LoopType.Yoyo && loop % 2 == 1;
+            return done ? duration : p - loop * duration;
         }
 
         internal virtual void Begin() { }
@@ -137,11 +145,7 @@ namespace DG.Tweening
         internal override void Goto(float t)
         {
             if (t < delay) return;
-            float p = t - delay;
-            bool done = loops >= 0 && p >= duration * loops;
-            int loop = done ? loops - 1 : duration > 0 ? (int)(p / duration) : 0;
-            float inLoop = done ? duration : p - loop * duration;
-            bool back = loopType == LoopType.Yoyo && loop % 2 == 1;
+            float inLoop = Place(t, out bool done, out bool back);
             var order = back ? Enumerable.Reverse(items).ToList() : items.ToList();
             foreach (var (at, tw) in order)
             {
