@@ -113,9 +113,7 @@ namespace Example
         // Prints each file that the game writes to its cache folder.
         static void WatchFiles(bool print)
         {
-            var dir = Path.Combine(Path.GetFullPath(Environment.GetEnvironmentVariable("GAME_DATA") is string d && d.Length > 0 ? d : "savedata"), "cache");
-            if (!Directory.Exists(dir)) return;
-            foreach (var f in Directory.GetFiles(dir))
+            foreach (var f in Directory.GetFiles(Application.temporaryCachePath))
             {
                 var time = File.GetLastWriteTimeUtc(f);
                 if (seenFiles.TryGetValue(f, out var seen) && seen == time) continue;

@@ -88,16 +88,12 @@ namespace UnityEngine
         internal Component AddClone(Type t) => Add((Component)Activator.CreateInstance(t, true));
         public T GetComponent<T>() => components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault();
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
-        public T GetComponentInChildren<T>() => GetComponent<T>() is T t && t != null ? t
-            : transform.children.Select(c => c.gameObject.GetComponentInChildren<T>()).FirstOrDefault(x => x != null);
 
         public void SendMessage(string method, object value = null)
         {
             foreach (var c in components.OfType<MonoBehaviour>().ToArray())
                 if (!c.destroyed) Host.CallByName(c, method, value);
         }
-
-        internal string Path => transform.parent is null ? name : transform.parent.gameObject.Path + "/" + name;
 
         // By name, or by a path that the object's own chain of names ends with ("/A/B" from a root).
         public static GameObject Find(string name) =>
@@ -132,7 +128,7 @@ namespace UnityEngine
         public void Invoke(string method, float time) => Host.After(time, this, () => Host.CallByName(this, method, null));
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Transform parentT;
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
@@ -143,8 +139,6 @@ namespace UnityEngine
         public Transform parent { get => parentT; set => SetParent(value, true); }
         public Transform root => parentT is null ? this : parentT.root;
         public int childCount => children.Count;
-        public Transform GetChild(int i) => children[i];
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         // World position is the parent's world position plus the local position (no parent scale or rotation).
         public Vector3 position

@@ -27,7 +27,6 @@ namespace UnityEngine
         public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
         /// <summary>Called after each frame (the host program uses it to watch for files written).</summary>
         public static Action AfterFrame;
-        public static string CurrentScene { get; private set; }
 
         public static void Print(string line) { if (building == 0) Output?.Invoke(line); }
 
@@ -38,7 +37,7 @@ namespace UnityEngine
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); timers.Clear(); destroys.Clear();
             DG.Tweening.DOTween.tweens.Clear();
             PlayerPrefs.Reload();
-            pendingScene = null; CurrentScene = null; now = 0; building = 0;
+            pendingScene = null; now = 0; building = 0;
         }
 
         /// <summary>Loads a scene at once: the old scene's objects go but those kept on load.</summary>
@@ -47,7 +46,6 @@ namespace UnityEngine
             if (!Scenes.TryGetValue(name, out var build)) throw new ArgumentException("no scene " + name);
             foreach (var g in objects.Where(g => g.transform.parent is null && !g.keepOnLoad).ToList()) Kill(g);
             Purge();
-            CurrentScene = name;
             Print("scene: " + name);
             building++;
             try { build(); }
@@ -147,7 +145,16 @@ namespace UnityEngine
             return c;
         }
 
-        static MethodInfo Find(Type t, string name, int args)
+        static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
+
+        // Looked up once per type: the frame loop asks for Update, OnGUI and the rest every frame.
+        static MethodInfo Find(Type type, string name, int args)
+        {
+            if (!methods.TryGetValue((type, name, args), out var found)) methods[(type, name, args)] = found = Lookup(type, name, args);
+            return found;
+        }
+
+        static MethodInfo Lookup(Type t, string name, int args)
         {
             for (; t != null; t = t.BaseType)
             {
