@@ -14,9 +14,16 @@ public class PlayTests : GameTest
         Start("Play");
     }
 
-    // Turns the handle a full turn, then takes, opens and closes the capsule.
-    System.Collections.Generic.List<string> Draw(string device = "Device0") => Run(
-        $"drag {device}/Handle 0 -100 2", "wait 1.5", "tap Capsule(Clone)", "wait 1", "tap Capsule(Clone)", "wait 4", "tap Capsule(Clone)", "wait 1.6");
+    // Takes, opens and closes the capsule that has dropped.
+    System.Collections.Generic.List<string> OpenCapsule() => Run("tap Capsule(Clone)", "wait 1", "tap Capsule(Clone)", "wait 4", "tap Capsule(Clone)", "wait 1.6");
+
+    // Turns the handle a full turn, then opens the capsule.
+    System.Collections.Generic.List<string> Draw(string device = "Device0")
+    {
+        var lines = Run($"drag {device}/Handle 0 -100 2", "wait 1.5");
+        lines.AddRange(OpenCapsule());
+        return lines;
+    }
 
     static Device Device(int index) => Find<Device>("Device" + index);
 
@@ -87,7 +94,7 @@ public class PlayTests : GameTest
             var lines = Run("drag Device0/Handle 0 -100 2", "wait 1.5");
             if (Field<bool>(GameObject.Find("Capsule(Clone)").GetComponent<Capsule>(), "adFlag"))
                 return Run("tap Capsule(Clone)", "wait 1", "tap Capsule(Clone)", "wait 2.5");
-            Run("tap Capsule(Clone)", "wait 1", "tap Capsule(Clone)", "wait 4", "tap Capsule(Clone)", "wait 1.6");
+            OpenCapsule();
             Dismiss();
         }
         throw new Xunit.Sdk.XunitException("no ad capsule");
@@ -109,8 +116,8 @@ public class PlayTests : GameTest
         Run("tap Device0/Handle", "wait 1.5");
         Assert.Equal(9, Device(0).PushLife);
         Assert.NotNull(GameObject.Find("Capsule(Clone)"));
-        Run("tap Capsule(Clone)", "wait 1", "tap Capsule(Clone)", "wait 4", "tap Capsule(Clone)", "wait 1.6");
-        for (int i = 0; i < 9; i++) Run("tap Device0/Handle", "wait 1.5", "tap Capsule(Clone)", "wait 1", "tap Capsule(Clone)", "wait 4", "tap Capsule(Clone)", "wait 1.6");
+        OpenCapsule();
+        for (int i = 0; i < 9; i++) { Run("tap Device0/Handle", "wait 1.5"); OpenCapsule(); }
         Assert.Equal(0, Device(0).PushLife);
         Assert.False(Device(0).IsFeverMode);
         Run("wait 1");
