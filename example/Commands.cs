@@ -88,7 +88,6 @@ namespace Example
             int frames = Math.Max(1, (int)Math.Round(seconds * 60));
             var data = new PointerEventData { delta = new Vector2(dx / frames, dy / frames) };
             Host.RunStarts();
-            foreach (var h in g.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(data);
             for (int i = 0; i < frames && g; i++)
             {
                 foreach (var h in g.GetComponents<IDragHandler>()) h.OnDrag(data);

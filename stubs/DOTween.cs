@@ -13,10 +13,10 @@ namespace DG.Tweening
     public delegate T DOGetter<out T>();
     public delegate void DOSetter<in T>(T value);
 
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InCirc, OutQuart, OutBack, OutBounce, OutExpo }
+    public enum Ease { Linear, InQuad, OutQuad, InCirc, OutQuart, OutBack, OutBounce, OutExpo }
     public enum LoopType { Restart, Yoyo }
-    public enum RotateMode { Fast, FastBeyond360 }
-    public enum LogBehaviour { Default, Verbose, ErrorsOnly }
+    public enum RotateMode { Fast }
+    public enum LogBehaviour { ErrorsOnly }
 
     public abstract class Tween
     {
@@ -33,11 +33,7 @@ namespace DG.Tweening
         internal float Length => loops < 0 ? float.PositiveInfinity : delay + duration * loops;
         internal bool TargetGone => target is UnityEngine.Object o ? !o : iTween.Gone(target);
 
-        public void Kill(bool complete = false)
-        {
-            if (complete && !completed) Goto(Length);
-            killed = true;
-        }
+        public void Kill() => killed = true;
 
         internal void Advance(float dt)
         {
@@ -101,7 +97,7 @@ namespace DG.Tweening
 
     public class Tweener : Tween
     {
-        readonly Action begin;
+        internal Action begin;
         readonly Action<float> apply;
         internal Tweener(object target, float duration, Action begin, Action<float> apply)
         {
@@ -177,10 +173,10 @@ namespace DG.Tweening
             tweens.RemoveAll(t => t.killed);
         }
 
-        internal static int Kill(object target, bool complete)
+        internal static int Kill(object target)
         {
             var hit = tweens.Where(t => t.target == target && !t.killed).ToList();
-            foreach (var t in hit) t.Kill(complete);
+            foreach (var t in hit) t.Kill();
             return hit.Count;
         }
     }
@@ -208,13 +204,13 @@ namespace DG.Tweening
         static Tweener F(object target, DOGetter<float> get, DOSetter<float> set, float end, float duration) =>
             Tweener.Make(target, get, set, end, duration, (a, b, e) => a + (b - a) * e, (a, b) => a + b);
 
-        public static Tweener DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false) =>
+        public static Tweener DOMove(this Transform t, Vector3 endValue, float duration) =>
             V3(t, () => t.position, v => t.position = v, endValue, duration);
-        public static Tweener DOMoveX(this Transform t, float endValue, float duration, bool snapping = false) =>
+        public static Tweener DOMoveX(this Transform t, float endValue, float duration) =>
             F(t, () => t.position.x, v => t.position = new Vector3(v, t.position.y, t.position.z), endValue, duration);
-        public static Tweener DOMoveY(this Transform t, float endValue, float duration, bool snapping = false) =>
+        public static Tweener DOMoveY(this Transform t, float endValue, float duration) =>
             F(t, () => t.position.y, v => t.position = new Vector3(t.position.x, v, t.position.z), endValue, duration);
-        public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration, bool snapping = false) =>
+        public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration) =>
             V3(t, () => t.localPosition, v => t.localPosition = v, endValue, duration);
         public static Tweener DOScale(this Transform t, Vector3 endValue, float duration) =>
             V3(t, () => t.localScale, v => t.localScale = v, endValue, duration);
@@ -231,7 +227,7 @@ namespace DG.Tweening
             return new Tweener(t, duration, () =>
             {
                 from = t.localEulerAngles;
-                if (mode == RotateMode.Fast) to = new Vector3(Near(from.x, endValue.x), Near(from.y, endValue.y), Near(from.z, endValue.z));
+                to = new Vector3(Near(from.x, endValue.x), Near(from.y, endValue.y), Near(from.z, endValue.z));
             }, e => t.localEulerAngles = Vector3.Lerp(from, to, e));
         }
 
@@ -270,6 +266,6 @@ namespace DG.Tweening
         public static Tweener DOColor(this SpriteRenderer r, Color endValue, float duration) =>
             Tweener.Make(r, () => r.color, v => r.color = v, endValue, duration, Color.Lerp, (a, b) => b);
 
-        public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
+        public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target);
     }
 }

@@ -1,14 +1,16 @@
 // Stand-in for the iTween animation library: ValueTo, ScaleTo and MoveTo really move their values over
 // game time (on the stand-in tween engine), with delay, ease and onupdate, which calls the named method
-// on the object as iTween does; Stop ends an object's iTweens.
+// on the object as iTween does; a scale or move, once it starts, ends the one of its kind still running
+// on the object; Stop ends an object's iTweens.
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
 using UnityEngine;
 
 public class iTween
 {
-    public enum EaseType { linear, easeOutBack, easeOutBounce, easeOutExpo }
+    public enum EaseType { linear, easeOutBack, easeOutBounce }
 
     // Marks the tweens that iTween started, with their kind ("value", "scale", "move").
     sealed class Kind { public GameObject target; public string type; }
@@ -25,10 +27,11 @@ public class iTween
 
     static void Start(GameObject go, string type, Hashtable args, Tweener t)
     {
-        var ease = Arg(args, "easetype") is EaseType e ? e : EaseType.easeOutExpo;
+        var ease = Arg(args, "easetype") as EaseType?;
         t.target = new Kind { target = go, type = type };
         t.delay = Num(args, "delay", 0);
         t.ease = ease == EaseType.linear ? Ease.Linear : ease == EaseType.easeOutBack ? Ease.OutBack : ease == EaseType.easeOutBounce ? Ease.OutBounce : Ease.OutExpo;
+        if (type != "value") t.begin += () => { foreach (var o in Of(go, type).Where(o => o != t && o.started)) o.killed = true; };
     }
 
     public static void ValueTo(GameObject target, Hashtable args)
@@ -58,9 +61,11 @@ public class iTween
     public static void Stop(GameObject target) => Stop(target, null);
     public static void Stop(GameObject target, string type)
     {
-        foreach (var t in DOTween.tweens.Where(t => t.target is Kind k && k.target == target && (type == null || k.type == type)))
-            t.killed = true;
+        foreach (var t in Of(target, type)) t.killed = true;
     }
+
+    static IEnumerable<Tween> Of(GameObject target, string type) =>
+        DOTween.tweens.Where(t => t.target is Kind k && k.target == target && (type == null || k.type == type));
 
     internal static bool Gone(object target) => target is Kind k && !k.target;
 }

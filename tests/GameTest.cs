@@ -27,7 +27,6 @@ public abstract class GameTest : IDisposable
 
     public void Dispose()
     {
-        if (Environment.GetEnvironmentVariable("DUMP") is string dump) File.WriteAllLines(dump, Lines);
         Host.Reset();
         if (Directory.Exists(data)) Directory.Delete(data, true);
     }
@@ -38,6 +37,26 @@ public abstract class GameTest : IDisposable
         Host.Reset();
         Commands.Start(scene);
     }
+
+    /// <summary>Starts in Play with the terms accepted and the given saved data.</summary>
+    protected void StartPlay(params (string key, int value)[] saved)
+    {
+        Save("isAssented", 1);
+        foreach (var (key, value) in saved) Save(key, value);
+        Start("Play");
+    }
+
+    /// <summary>Turns the device's handle a full turn: a capsule drops.</summary>
+    protected List<string> Turn(string device = "Device0") => Run($"drag {device}/Handle 0 -100 2", "wait 1.5");
+
+    /// <summary>Takes the dropped capsule and opens it; its item shows in full 4 s later.</summary>
+    protected List<string> Open() => Run("tap Capsule(Clone)", "wait 1", "tap Capsule(Clone)");
+
+    /// <summary>Takes, opens and closes the capsule that has dropped.</summary>
+    protected List<string> OpenCapsule() => [.. Open(), .. Run("wait 4", "tap Capsule(Clone)", "wait 1.6")];
+
+    /// <summary>Turns the handle a full turn, then opens the capsule.</summary>
+    protected List<string> Draw(string device = "Device0") => [.. Turn(device), .. OpenCapsule()];
 
     /// <summary>Runs typed commands, one a line; returns what they printed.</summary>
     protected List<string> Run(params string[] commands)

@@ -88,15 +88,20 @@ public class SceneExtrasTests : GameTest
         Start("Uma");
         Assert.Null(GameObject.Find("EditorGuide"));
         Run("wait 1.1");
+        Assert.NotNull(GameObject.Find("EvolveEffect(Clone)"));
         Assert.False(Find<Animator>("Sparkle").enabled);
         Run("tap SparkleButton");
         Assert.True(Find<Animator>("Sparkle").enabled);
         Run("wait 0.2");
         Assert.Null(GameObject.Find("EvolveEffect(Clone)"));
+        // Played again, the sparkle stops again at its end.
+        Run("wait 1");
+        Assert.False(Find<Animator>("Sparkle").enabled);
 
-        Save("isAssented", 1);
-        Start("Play");
-        Run("drag Device0/Handle 0 -100 2", "wait 1.5", "tap Capsule(Clone)", "wait 1", "tap Capsule(Clone)", "wait 1.5");
+        StartPlay();
+        Turn();
+        Open();
+        Run("wait 1.5");
         Assert.NotNull(GameObject.Find("NewEffect(Clone)"));
         Run("wait 1.5");
         Assert.Null(GameObject.Find("NewEffect(Clone)"));
@@ -128,8 +133,7 @@ public class SceneExtrasTests : GameTest
     [Fact]
     public void CameraAspectKeepsTheViewAboveTheAdArea()
     {
-        Save("isAssented", 1);
-        Start("Play");
+        StartPlay();
         // 2:3 on a 640x1136 screen: 960 of 1136 pixels high, centred, no ad area here.
         Assert.Equal(88f / 1136f, Find<Camera>("MainCamera").rect.y, 4);
         Assert.Equal(960f / 1136f, Find<Camera>("MainCamera").rect.height, 4);

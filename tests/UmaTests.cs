@@ -27,6 +27,12 @@ public class UmaTests : GameTest
         Assert.Equal(1f, Find<TMPro.TextMeshProUGUI>("ThrowButton/Text").color.a);
         Run("wait 1");
         Assert.Equal(0f, Find<TMPro.TextMeshProUGUI>("ThrowButton/Text").color.a);
+
+        // With every field cell taken, the capsule thrown is removed instead of landing.
+        for (int i = 0; i < 30; i++) Save($"fieldCapsule_{i / 6}_{i % 6}", 1);
+        StartUma(("hasCapsuleQty", 1));
+        Assert.Contains("CapsuleQtyText: 0", Run("tap ThrowButton", "wait 1.1"));
+        Assert.Equal(30, CapsulesOnField());
     }
 
     [Fact]
@@ -46,7 +52,7 @@ public class UmaTests : GameTest
     [Fact]
     public void EnoughExpEvolvesTheCreatureAndOpensTheBook()
     {
-        StartUma(("hasCapsuleQty", 2), ("umaExp", 2));
+        StartUma(("hasCapsuleQty", 6), ("umaExp", 2));
         Run("tap ThrowButton");
         for (int i = 0; i < 60 && !Lines.Contains("sound: se_fanfare"); i++) Run("wait 0.5");
         Assert.NotNull(GameObject.Find("LvUP(Clone)"));
@@ -63,6 +69,13 @@ public class UmaTests : GameTest
         Assert.True(UmaManager.Instance.EatLockFlag);
         Assert.DoesNotContain("sound: se_eat", Run("tap ThrowButton", "wait 20"));
         Assert.Contains("sound: se_eat", Run("tap CloseBookButton", "wait 20"));
+
+        // The next level-up's popup fades from full opacity again.
+        Run("tap ThrowButton", "tap ThrowButton", "tap ThrowButton", "tap ThrowButton");
+        for (int i = 0; i < 200 && Lines.Count(l => l == "sound: se_fanfare") < 2; i++) Run("wait 0.5");
+        Assert.Equal(1f, Find<SpriteRenderer>("LvUP(Clone)").material.color.a);
+        Run("wait 1.5");
+        Assert.InRange(Find<SpriteRenderer>("LvUP(Clone)").material.color.a, 0.1f, 0.9f);
     }
 
     [Fact]

@@ -37,7 +37,6 @@ namespace UnityEngine
         }
         public static T Instantiate<T>(T original) where T : Object => Cloner.Clone(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Cloner.Clone(original, parent);
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type type) =>
             Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
     }
@@ -49,7 +48,6 @@ namespace UnityEngine
         bool active = true;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
@@ -107,7 +105,6 @@ namespace UnityEngine
         [NonSerialized] internal GameObject go;
         public GameObject gameObject => go;
         public Transform transform => go?.transform;
-        public string tag => go.tag;
         public override string name { get => go.name; set => go.name = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
         public T[] GetComponents<T>() => go.GetComponents<T>();
@@ -136,7 +133,7 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
         public Quaternion localRotation = Quaternion.identity;
 
-        public Transform parent { get => parentT; set => SetParent(value, true); }
+        public Transform parent => parentT;
         public Transform root => parentT is null ? this : parentT.root;
         public int childCount => children.Count;
 
@@ -155,7 +152,6 @@ namespace UnityEngine
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public void Rotate(Vector3 euler) => localRotation = localRotation * Quaternion.Euler(euler);
 
-        public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
             var world = position;

@@ -67,10 +67,9 @@ namespace UnityEngine
         {
             Time.deltaTime = dt;
             now += dt;
-            Time.time = (float)now;
             RunStarts();
             foreach (var m in Live()) if (m.started && m.isActiveAndEnabled) Call(m, "Update");
-            foreach (var a in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Animator>()).Where(a => a.enabled).ToList()) a.Advance(dt);
+            foreach (var a in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Animator>()).ToList()) a.Advance(dt);
             foreach (var c in coroutines.ToList()) c.Tick();
             coroutines.RemoveAll(c => c.done);
             foreach (var t in timers.Where(t => t.at <= now + 1e-6).OrderBy(t => t.at).ToList())
@@ -191,37 +190,23 @@ namespace UnityEngine
     public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
-        readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        readonly IEnumerator routine;
         double resumeAt;
-        Coroutine waitFor;
         internal bool done;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; this.routine = routine; }
 
         internal void Tick()
         {
             if (done) return;
             if (owner.destroyed || !owner.gameObject.activeInHierarchy) { done = true; return; }
-            if (Host.now + 1e-6 < resumeAt || (waitFor != null && !waitFor.done)) return;
-            waitFor = null;
-            while (stack.Count > 0)
-            {
-                var top = stack.Peek();
-                if (!top.MoveNext()) { stack.Pop(); continue; }
-                switch (top.Current)
-                {
-                    case WaitForSeconds w: resumeAt = Host.now + w.seconds; return;
-                    case Coroutine c: waitFor = c; return;
-                    case IEnumerator inner: stack.Push(inner); continue;
-                    default: return;
-                }
-            }
-            done = true;
+            if (Host.now + 1e-6 < resumeAt) return;
+            if (!routine.MoveNext()) done = true;
+            else if (routine.Current is WaitForSeconds w) resumeAt = Host.now + w.seconds;
         }
     }
 
-    public class YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
@@ -230,7 +215,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float time { get; internal set; }
     }
 }
 

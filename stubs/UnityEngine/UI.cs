@@ -24,7 +24,6 @@ namespace UnityEngine.Events
             foreach (var d in calls.ToList())
                 if (!(d.Target is Object o) || o) d.DynamicInvoke(args);
         }
-        public void RemoveAllListeners() => calls.Clear();
     }
 
     [Serializable]
@@ -46,12 +45,11 @@ namespace UnityEngine.EventSystems
 {
     public class PointerEventData
     {
-        public Vector2 position, delta;
+        public Vector2 delta;
     }
     public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
 
@@ -72,7 +70,8 @@ namespace UnityEngine.UI
         [SerializeField] Color m_Color = Color.white;
         public virtual Color color { get => m_Color; set => m_Color = value; }
         public bool raycastTarget = true;
-        public Material material = new Material();
+        // Each has its own material, so a clone's fades leave its prefab's alone.
+        [NonSerialized] public Material material = new Material();
         public RectTransform rectTransform => transform as RectTransform;
     }
 
@@ -94,11 +93,10 @@ namespace UnityEngine.UI
     public class Button : Behaviour, IPointerClickHandler
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
-        public bool interactable = true;
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (interactable && isActiveAndEnabled) onClick.Invoke();
+            if (isActiveAndEnabled) onClick.Invoke();
         }
     }
 
