@@ -223,7 +223,7 @@ namespace DG.Tweening
         public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             float Near(float from, float to) { float d = (to - from) % 360; return from + (d > 180 ? d - 360 : d < -180 ? d + 360 : d); }
-            Vector3 from = default, to = endValue;
+            Vector3 from = default, to = default;
             return new Tweener(t, duration, () =>
             {
                 from = t.localEulerAngles;
