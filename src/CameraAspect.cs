@@ -92,7 +92,7 @@ public class CameraAspect : MonoBehaviour
     float GetDpi()
     {
         var dpi = Screen.dpi;
-        if (dpi < 480 && dpi > 320) {
+        if (dpi > 320) {
             dpi = 480;
         } else if (dpi > 240) {
             dpi = 320;

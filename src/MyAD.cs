@@ -107,6 +107,7 @@ public class MyAD : MonoBehaviour
 
     private void FadeOut()
     {
+        graphicRaycaster.enabled = false;
         iTween.Stop(gameObject);
 
         iTween.ValueTo(gameObject, iTween.Hash(

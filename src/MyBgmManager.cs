@@ -43,10 +43,10 @@ public class MyBgmManager : MySingletonMonoBehaviour<MyBgmManager>
         }
 
         audioSource.Stop();
+        audioSource.clip = bgmSound[index];
 
         if(bgmSound[index] != null)
         {
-            audioSource.clip = bgmSound[index];
             audioSource.Play();
         }
     }

@@ -40,6 +40,8 @@ public class MyController : MonoBehaviour
 
     private Vector2 deltaScale;
 
+    private Vector3 targetScale;
+
     private int actionStep;
 
     private float waitTime;
@@ -110,8 +112,9 @@ public class MyController : MonoBehaviour
                         waitTime = 0.01f;
                     }
 
-                    // Snapping to the exact target removes any overshoot from the per-frame steps.
-                    transform.localScale = status.targetVector;
+                    // Snapping to the step's target (relative to its start with holdStartingPosition)
+                    // removes any overshoot from the per-frame steps.
+                    transform.localScale = targetScale;
                 }
                 else
                 {
@@ -146,6 +149,7 @@ public class MyController : MonoBehaviour
 
         //移動量計算
         deltaScale = target - current;
+        targetScale = new Vector3(target.x, target.y, targetStatus[actionStep].targetVector.z);
     }
 
     public bool GetIsActive()

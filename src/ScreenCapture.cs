@@ -64,6 +64,10 @@ public class ScreenCapture : MonoBehaviour
         int width = (int)(Screen.width * captureSize.y);
         int gapToTop = (Screen.height - height) / 2;
         int gapToLeft = (Screen.width - width) / 2;
+        if (photoTexture)
+        {
+            Destroy(photoTexture);
+        }
         this.photoTexture = new Texture2D(width, height, TextureFormat.RGB24, false);
         photoTexture.ReadPixels(new Rect(gapToLeft, gapToTop, width, height), 0, 0, true);
 		photoTexture.Apply();

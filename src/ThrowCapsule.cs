@@ -17,8 +17,7 @@ public class ThrowCapsule : MonoBehaviour
     {
         spriteRenderer = GetComponent<SpriteRenderer>();
 
-        // Random.value may return 1.0, giving an index equal to sprites.Length, one past the end.
-        spriteRenderer.sprite = sprites[(int)(Random.value * sprites.Length)];
+        spriteRenderer.sprite = sprites[Random.Range(0, sprites.Length)];
 
         // Drawn above the field while flying; Update switches to the depth-based order near
         // landing.

@@ -229,6 +229,8 @@ public class PlayTests : GameTest
         Assert.Equal(Vector3.one, GameObject.Find("MyAD").transform.localScale);
         Assert.Contains("url: https://play.google.com/store/apps/details?id=com.example.app&hl=ja", Run("wait 0.5", "tap AdOkButton", "wait 1"));
         Assert.Equal(Vector3.zero, GameObject.Find("MyAD").transform.localScale);
+        // Closed, it no longer takes the taps meant for the screen below.
+        Assert.False(Find<GraphicRaycaster>("DialogCanvas").enabled);
     }
 
     [Fact]
@@ -257,6 +259,9 @@ public class PlayTests : GameTest
         Assert.False(GameManager.Instance.UseJaanSe);
         Assert.Contains("music: bgm_2", Run("tap BgmButton"));
         Assert.Contains("music stopped", Run("tap BgmButton"));
+        // The track that played before the silence plays again when asked for.
+        MyBgmManager.Instance.PlayBgmSound(1);
+        Assert.Equal("music: bgm_2", Lines.Last());
         Run("tap CloseSettingButton", "wait 1");
         Assert.Equal(1136f, GameObject.Find("SettingMenu").transform.localPosition.y);
         Start("Play");

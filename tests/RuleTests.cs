@@ -37,5 +37,15 @@ public class RuleTests : GameTest
         Assert.Equal(1f, low, 3);
         Assert.False(controller.GetIsActive());
         Assert.True(g == null);
+
+        // With holdStartingPosition the target adds to the scale the step starts from, wherever the object stands.
+        var held = new GameObject("Held");
+        held.transform.localPosition = new Vector3(5, 5, 0);
+        var relative = held.AddComponent<MyController>();
+        Example.Build.Set(relative, "targetStatus", new[] { new TargetStatus { targetVector = new Vector3(1, 1, 1), actionVelocity = 0.5f, holdStartingPosition = true } });
+        relative.StartAction();
+        for (int frame = 0; frame < 40; frame++) Host.Step(1f / 60f);
+        Assert.False(relative.GetIsActive());
+        Assert.Equal(new Vector3(2, 2, 1), held.transform.localScale);
     }
 }

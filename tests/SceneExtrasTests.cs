@@ -141,5 +141,11 @@ public class SceneExtrasTests : GameTest
         try { Start("Play"); }
         finally { Application.platform = RuntimePlatform.LinuxPlayer; }
         Assert.Equal(0.121f, Find<Camera>("MainCamera").rect.y, 3);
+        // 480 dpi takes the 480 bucket: a 150 px ad area.
+        Application.platform = RuntimePlatform.Android;
+        Screen.dpi = 480;
+        try { Start("Play"); }
+        finally { Application.platform = RuntimePlatform.LinuxPlayer; Screen.dpi = 320; }
+        Assert.Equal(0.143f, Find<Camera>("MainCamera").rect.y, 3);
     }
 }
