@@ -11,7 +11,7 @@ public class ButtonAnimation : MonoBehaviour
     [SerializeField]
     private float delayTime = 0.5f;
 
-    private Vector3 defaltPosition;
+    private Vector3 defaultPosition;
     private RectTransform rectTransform;
 
 
@@ -20,7 +20,7 @@ public class ButtonAnimation : MonoBehaviour
     {
         this.rectTransform = GetComponent<RectTransform>();
         // All tweens return here, so the button must be in its resting place at Start.
-        this.defaltPosition = rectTransform.anchoredPosition;
+        this.defaultPosition = rectTransform.anchoredPosition;
 
         if (playOnStart)
         {
@@ -38,15 +38,15 @@ public class ButtonAnimation : MonoBehaviour
         Sequence sequence = DOTween.Sequence();
         // Dips 5 units after delayTime, rises to 15 above, then settles: 0.8 s plus the delay.
         sequence.Append(
-            rectTransform.DOAnchorPos(new Vector2(defaltPosition.x, defaltPosition.y - 5), 0.2f).
+            rectTransform.DOAnchorPos(new Vector2(defaultPosition.x, defaultPosition.y - 5), 0.2f).
             SetEase(Ease.OutQuad).SetDelay(delayTime)
         );
         sequence.Append(
-            rectTransform.DOAnchorPos(new Vector2(defaltPosition.x, defaltPosition.y + 15), 0.3f).
+            rectTransform.DOAnchorPos(new Vector2(defaultPosition.x, defaultPosition.y + 15), 0.3f).
             SetEase(Ease.OutQuad)
         );
         sequence.Append(
-            rectTransform.DOAnchorPos(new Vector2(defaltPosition.x, defaltPosition.y), 0.3f).
+            rectTransform.DOAnchorPos(new Vector2(defaultPosition.x, defaultPosition.y), 0.3f).
             SetEase(Ease.InQuad)
         );
 
@@ -55,7 +55,7 @@ public class ButtonAnimation : MonoBehaviour
     public void PointerDown()
     {
         // Presses down 8 units; PointerUp bounces from wherever this tween has reached.
-        rectTransform.DOAnchorPos(new Vector2(defaltPosition.x, defaltPosition.y - 8), 0.5f).
+        rectTransform.DOAnchorPos(new Vector2(defaultPosition.x, defaultPosition.y - 8), 0.5f).
         SetEase(Ease.OutQuad);
     }
 
@@ -63,11 +63,11 @@ public class ButtonAnimation : MonoBehaviour
     {
         Sequence sequence = DOTween.Sequence();
         sequence.Append(
-            rectTransform.DOAnchorPos(new Vector2(defaltPosition.x, defaltPosition.y + 15), 0.5f).
+            rectTransform.DOAnchorPos(new Vector2(defaultPosition.x, defaultPosition.y + 15), 0.5f).
             SetEase(Ease.OutQuad)
         );
         sequence.Append(
-            rectTransform.DOAnchorPos(new Vector2(defaltPosition.x, defaltPosition.y), 0.5f).
+            rectTransform.DOAnchorPos(new Vector2(defaultPosition.x, defaultPosition.y), 0.5f).
             SetEase(Ease.InQuad)
         );
     }

@@ -428,15 +428,15 @@ public class Capsule : MonoBehaviour
 
     private void SetCapsuleAlphaValue(float value)
     {
-        float reservedValue = 1.0f - value;
+        float reversedValue = 1.0f - value;
 
-        Color capuselColor = new Color(1.0f, 1.0f, 1.0f, value);  // カプセルは最後からだんだん透過させる
-        this.upperBack.color = capuselColor;
-        this.upperFront.color = capuselColor;
-        this.bottomBack.color = capuselColor;
-        this.bottomFront.color = capuselColor;
-        this.itemImage.color = new Color(reservedValue, reservedValue, reservedValue, 1.0f);
-        this.baseImage.color = new Color(reservedValue, reservedValue, reservedValue, 1.0f);
+        Color capsuleColor = new Color(1.0f, 1.0f, 1.0f, value);  // カプセルは最後からだんだん透過させる
+        this.upperBack.color = capsuleColor;
+        this.upperFront.color = capsuleColor;
+        this.bottomBack.color = capsuleColor;
+        this.bottomFront.color = capsuleColor;
+        this.itemImage.color = new Color(reversedValue, reversedValue, reversedValue, 1.0f);
+        this.baseImage.color = new Color(reversedValue, reversedValue, reversedValue, 1.0f);
     }
 
     private void SetSmokeAlphaValue(float value)

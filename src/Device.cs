@@ -121,7 +121,7 @@ public class Device : MonoBehaviour
 	private void LoadFile()
 	{
 		// Skips the first CSV row as a header. Columns: 1-based index, stock weight, rarity
-		// letter, two sprite names, comment, boolean. Unknown letters default to C.
+		// letter, name, note, phonetic, whether it has original art. Unknown letters default to C.
 		int headerLength = 1;
 		int index = 0;
 		if (capsuleData != null)
@@ -162,12 +162,12 @@ public class Device : MonoBehaviour
                         rarity = RarityType.SRare;
                     }
 
-					string spriteName = values[3];
-					string spriteName_ = values[4];
-					string comment = values[5];
-                    bool showOriginalSprite = System.Convert.ToBoolean(values[6]);
+					string itemName = values[3];
+					string note = values[4];
+					string phonetic = values[5];
+                    bool hasOriginalSprite = System.Convert.ToBoolean(values[6]);
 
-					Item item = new Item(this.deviceIndex, itemIndex, stockQty, rarity, spriteName, comment, spriteName_, showOriginalSprite);
+					Item item = new Item(this.deviceIndex, itemIndex, stockQty, rarity, itemName, phonetic, note, hasOriginalSprite);
 					items.Add(item);
 
 					index++;

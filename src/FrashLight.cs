@@ -70,14 +70,14 @@ public class FrashLight : MonoBehaviour
 		sequence.Append(transform.DOScale(new Vector3(1.05f, 1.05f, 1.0f), waitTime * 0.2f).SetEase(Ease.Linear));
 		sequence.Append(transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), waitTime * 0.6f).SetEase(Ease.Linear));
 
-		Sequence sequencea = DOTween.Sequence();
-		sequencea.Append(
+		Sequence alphaSequence = DOTween.Sequence();
+		alphaSequence.Append(
 			DOTween.To(() => alpha, num => alpha = num, 1.0f, waitTime * 0.2f)
 					.SetEase(Ease.Linear)
 					.OnUpdate(this.SetAlpha)
 		);
 		// Fades to half alpha, not zero; the next idle tick hides it fully.
-		sequencea.Append(
+		alphaSequence.Append(
 			DOTween.To(() => alpha, num => alpha = num, 0.5f, waitTime * 0.6f)
 					.SetEase(Ease.Linear)
 					.OnUpdate(this.SetAlpha)
