@@ -86,8 +86,8 @@ public class GameManager : MySingletonMonoBehaviour<GameManager> {
 	TMPro.TextMeshProUGUI lvText;
 	TMPro.TextMeshProUGUI hasCapsuleQtyText;
 	int selectDeviceIndex = 0;
-	public delegate void D1(int index);
-	List<D1> playedCallbackMethods = new List<D1>();
+	public delegate void PlayedCallback(int index);
+	List<PlayedCallback> playedCallbackMethods = new List<PlayedCallback>();
 	public D2 playedCallbackMethod;
 	public delegate void D2(bool result);
 	AdfurikunMastor adfurikunMastor;
@@ -243,11 +243,11 @@ public class GameManager : MySingletonMonoBehaviour<GameManager> {
 		}
 	}
 	public void PlayPlayedCallbackMethod() {
-		foreach(D1 callback in playedCallbackMethods){
+		foreach(PlayedCallback callback in playedCallbackMethods){
 			callback(SelectDeviceIndex);
 		}
 	}
-	public void SetPlayedCallback(D1 callback) {
+	public void SetPlayedCallback(PlayedCallback callback) {
 		playedCallbackMethods.Add(callback);
 	}
 	Dictionary<int, Device> devices = new Dictionary<int, Device>();

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class MyAD : MonoBehaviour
 {
-    public delegate void D1(bool result);
+    public delegate void DialogCallback(bool result);
 
     private Camera dialogCamera;
     private Image backgroundImage;

@@ -9,7 +9,7 @@ using DG.Tweening;
 /// </summary>
 public class MyDialog : MySingletonMonoBehaviour<MyDialog>
 {
-    public delegate void D1(bool result);
+    public delegate void DialogCallback(bool result);
 
     private Camera dialogCamera;
     private GameObject okButton;
@@ -20,12 +20,12 @@ public class MyDialog : MySingletonMonoBehaviour<MyDialog>
     private GraphicRaycaster graphicRaycaster;
 
     //ダイアログにコールバックメソッドを設定するための変数
-    public D1 callbackMethod;
+    public DialogCallback callbackMethod;
 
     private HorizontalLayoutGroup layoutGroup;
 
     List<string> messages = new List<string>();
-    List<D1> callbackMethods = new List<D1>();
+    List<DialogCallback> callbackMethods = new List<DialogCallback>();
     List<DialogType> types = new List<DialogType>();
     List<float> delayTimes = new List<float>();
 
@@ -97,7 +97,7 @@ public class MyDialog : MySingletonMonoBehaviour<MyDialog>
         Show(message, null, DialogType.OK_ONLY, delayTime);
     }
 
-    public void Show(string message, D1 callback, DialogType type)
+    public void Show(string message, DialogCallback callback, DialogType type)
     {
         Show(message, callback, type, 0.0f);
     }
@@ -105,7 +105,7 @@ public class MyDialog : MySingletonMonoBehaviour<MyDialog>
     /// <summary>
     /// Messages queue in order. One added while another is open shows after the current one closes.
     /// </summary>
-    public void Show(string message, D1 callback, DialogType type, float delayTime)
+    public void Show(string message, DialogCallback callback, DialogType type, float delayTime)
     {
         this.messages.Add(message);
         this.callbackMethods.Add(callback);

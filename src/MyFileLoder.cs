@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class MyFileLoder
 {
-    public delegate void D1(string[] values, int index);
+    public delegate void RowCallback(string[] values, int index);
 
     public MyFileLoder()
     {
@@ -13,7 +13,7 @@ public class MyFileLoder
     /// filePath is relative to a Resources folder, without extension. A missing file calls nothing.
     /// The first headerCount lines are skipped, and index counts data rows from 0.
     /// </summary>
-    public void Load(D1 callback, string filePath, int headerCount)
+    public void Load(RowCallback callback, string filePath, int headerCount)
     {
         int index = 0;
 

@@ -48,7 +48,7 @@ public class TermsOfService : MonoBehaviour
     /// </summary>
     private float waitCounter = 0.0f;
 
-    public delegate void D1(bool result);
+    public delegate void DialogCallback(bool result);
 
     /// <summary>
     /// 初期化
