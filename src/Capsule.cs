@@ -97,8 +97,8 @@ public class Capsule : MonoBehaviour
     }
 
     /// <summary>
-    /// This overload skips item, rarity and info view, so Shake continues with Open2 rather than
-    /// Open1.
+    /// This overload skips item, rarity and info view, so Shake continues with OpenAd rather than
+    /// OpenItem.
     /// </summary>
     public void Show(Device device, GameObject subCanvas, RectTransform door)
     {
@@ -224,15 +224,15 @@ public class Capsule : MonoBehaviour
 
         if (adFlag)
         {
-            Invoke("Open2", duration);
+            Invoke("OpenAd", duration);
         }
         else
         {
-            Invoke("Open1", duration);
+            Invoke("OpenItem", duration);
         }
     }
 
-    void Open1()
+    void OpenItem()
     {
 
         // Recentred to 10% of the parent's height above its centre before opening.
@@ -327,7 +327,7 @@ public class Capsule : MonoBehaviour
         }
     }
 
-    void Open2()
+    void OpenAd()
     {
 
         float duration = 1.4f;
