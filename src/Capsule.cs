@@ -140,7 +140,7 @@ public class Capsule : MonoBehaviour
         bottomBack.sprite = bottomBackSprites[random];
         bottomFront.sprite = bottomFrontSprites[random];
 
-        rectTransform.DOLocalMove(new Vector3(defaultPosition.x, defaultPosition.y, defaultPosition.z), duration).SetEase(Ease.OutBounce);
+        rectTransform.DOLocalMove(defaultPosition, duration).SetEase(Ease.OutBounce);
         Invoke("EndAction", duration);
 
         this.itemImage.sprite = SpritesManager.Instance.LoadSprite(item.SpriteName);

@@ -123,7 +123,6 @@ public class Device : MonoBehaviour
 		// Skips the first CSV row as a header. Columns: 1-based index, stock weight, rarity
 		// letter, name, note, phonetic, whether it has original art. Unknown letters default to C.
 		int headerLength = 1;
-		int index = 0;
 		if (capsuleData != null)
 		{
 			StringReader reader = new StringReader(capsuleData.text);
@@ -169,8 +168,6 @@ public class Device : MonoBehaviour
 
 					Item item = new Item(this.deviceIndex, itemIndex, stockQty, rarity, itemName, phonetic, note, hasOriginalSprite);
 					items.Add(item);
-
-					index++;
 				}
 			}
 		}
@@ -370,7 +367,7 @@ public class Device : MonoBehaviour
 			{
                 // Integer percentage, e.g. 7 of 10 owned gives 70. Once it reaches 100 it's never
                 // recomputed.
-                this.completeRate = (int)((float)itemCount / (float)items.Count * 100);
+                this.completeRate = (int)((float)itemCount / items.Count * 100);
 
                 if(completeRate >= 100)
                 {
@@ -594,8 +591,7 @@ public class Device : MonoBehaviour
 	{
         if (result)
         {
-		    string url = string.Empty;
-		    url = "https://play.google.com/store/apps/details?id=com.nornevik.mugengacha&hl=ja";
+		    string url = "https://play.google.com/store/apps/details?id=com.nornevik.mugengacha&hl=ja";
 		    Application.OpenURL(url);
         }
 	}

@@ -13,7 +13,7 @@ public class Format
         string secondStr = string.Empty;
         int numLength = numStr.Length;
         // Count of 3-digit groups, rounded up: 5 digits gives (int)(1.67 + 0.9) = 2.
-        int max = (int)((float)numLength / 3.0f + 0.9f);
+        int max = (int)(numLength / 3.0f + 0.9f);
         string[] prefixes = { "k", "M", "G", "T", "P", "E" };
 
         int firstStrLength = numLength - 3 * (max - 1);

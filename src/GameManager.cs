@@ -150,10 +150,8 @@ public class GameManager : MySingletonMonoBehaviour<GameManager> {
 	}
 	public void ShowReviewSite() {
 		string AosLink = "https://play.google.com/store/apps/details?id=ANDROID_APP_ID_NOROIGACHA&hl=ja";
-		string iosLink = "https://itunes.apple.com/jp/app/IOS_APP_ID_NOROIGACHA";
 		if(appType == AppType.mugengacha) {
 			AosLink = "https://play.google.com/store/apps/details?id=ANDROID_APP_ID_MUGENGACHA&hl=ja";
-			iosLink = "https://itunes.apple.com/us/app/IOS_APP_ID_MUGENGACHA?l=ja&ls=1&mt=8";
 		}
 		Application.OpenURL(AosLink);
 		// Marked as reviewed as soon as the store page is opened.
@@ -200,7 +198,7 @@ public class GameManager : MySingletonMonoBehaviour<GameManager> {
 		}
 		float val = 0f;
 		if(currentValue > 0){
-			val = (float)currentValue/(float)maxValue;
+			val = (float)currentValue/maxValue;
 		}
 		
 		lvSlider.value = val;

@@ -66,7 +66,6 @@ public class MyAD : MonoBehaviour
             AudioManager.Instance.PlaySound("se_click");
     
             string googlePlayUrl = "https://play.google.com/store/apps/details?id=com.example.app&hl=ja";
-            string appStoreUrl  = "https://itunes.apple.com/jp/app/id0000000000";
             Application.OpenURL(googlePlayUrl);
 
             FadeOut();

@@ -89,7 +89,7 @@ public class MyController : MonoBehaviour
 
 				// Moves deltaScale over actionVelocity seconds. E.g. delta (1,1), actionVelocity
 				// 0.5 and a 0.1s frame give +0.2 per axis. Z is untouched.
-				var actionScale = (Vector2)deltaScale * (deltaTime / status.actionVelocity);
+				var actionScale = deltaScale * (deltaTime / status.actionVelocity);
                 nextScale += (Vector3)actionScale;
 
                 if(waitTime > 0)

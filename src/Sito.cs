@@ -105,7 +105,7 @@ public class Sito : MonoBehaviour {
 
 					MySingletonMonoBehaviour<UmaManager>.Instance.HasCapsuleQty += addPoint;
 					MySingletonMonoBehaviour<UmaManager>.Instance.CreateNumbersEffect(
-						(long)addPoint, 
+						addPoint, 
 						"c", 
 						this.transform.position,
 						2f);

@@ -10,9 +10,6 @@ public class TweenTest : MonoBehaviour
     void Start()
     {
         rectTransform = GetComponent<RectTransform>();
-        // rectPos is never used.
-        Vector2 rectPos = rectTransform.anchoredPosition;
-
         StartCoroutine(TimerA());
     }
 
@@ -25,9 +22,6 @@ public class TweenTest : MonoBehaviour
     //回る場所指示タイマー
     private IEnumerator TimerA()
     {
-        // This local is unused; the loop moves the rectTransform field.
-        Transform rectTrasform = this.transform;
-
         //コントロールに使う変数
         bool testFlag = false;
         // runTime is shorter than waitTime, so each move ends 0.5 s before the next begins and the

@@ -56,9 +56,7 @@ public class ZoomView : MonoBehaviour
 
         item.IsFirstLook = false;
 
-        float alpha = smokeImage.color.a;
-
-        float valListener = alpha;
+        float valListener = smokeImage.color.a;
         // Fades from the current alpha, so reopening during a fade-out carries on from there. Fade
         // tweens are never killed; the isActive check lets only the latest Show or Close write the
         // alpha.
@@ -106,9 +104,7 @@ public class ZoomView : MonoBehaviour
     public void Close()
     {
         isActive = false;
-        float alpha = smokeImage.color.a;
-
-        float valListener = alpha;
+        float valListener = smokeImage.color.a;
         smokeImage.raycastTarget = false;
         DOTween.To(() => valListener,
                             (float n) => valListener = n,
