@@ -271,7 +271,7 @@ public class Book : MonoBehaviour
 
     private void UpdateSprite()
     {
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < this.sprites.Length; i++)
         {
             // Frame names look like "Uma_Lv3_00000" .. "Uma_Lv3_00002" for level 3.
             this.sprites[i] = SpritesManager.Instance.LoadSprite("Uma_Lv" + this.lv + "_0000" + i);

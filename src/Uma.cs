@@ -437,7 +437,7 @@ public class Uma : MonoBehaviour
     void UpdateStatus(int lv)
     {
         index = 0;
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < sprites.Length; i++)
         {
             sprites[i] = MySingletonMonoBehaviour<SpritesManager>.Instance.LoadSprite("Uma_Lv" + lv + "_0000" + i);
         }
